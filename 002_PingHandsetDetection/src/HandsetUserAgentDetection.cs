@@ -7,7 +7,6 @@ using Portal.Core.Domain.Model.Handsets;
 using Portal.Infrastructure.DataAccess;
 using log4net;
 using TalvoLio.Data;
-using System.Data.Objects;
 using Handset = Portal.Core.Domain.Model.Handsets.Handset;
 using HandsetBrand = TalvoLio.Data.Ping.HandsetBrand;
 using OS = Portal.Core.Domain.Model.Handsets.OS;

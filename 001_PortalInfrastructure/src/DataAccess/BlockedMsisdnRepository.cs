@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using EightElements.Data.Ping;
+using TalvoLio.Data.Ping;
 
 namespace Portal.Infrastructure.DataAccess
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using Portal.Core.Domain.Model;
-using EightElements.Data.Ping;
+using TalvoLio.Data.Ping;
 
 namespace Portal.Infrastructure.DataAccess
 {

@@ -2,10 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using EightElements.Data.Ping;
+using TalvoLio.Data.Ping;
 using Portal.Core.Domain.Model.Handsets;
 using Handset = Portal.Core.Domain.Model.Handsets.Handset;
-using HandsetBrand = EightElements.Data.Ping.HandsetBrand;
+using HandsetBrand = TalvoLio.Data.Ping.HandsetBrand;
 
 namespace Portal.Infrastructure.DataAccess
 {

@@ -1,9 +1,8 @@
 using System;
 using System.Linq;
-using EightElements.Data.Ping;
+using TalvoLio.Data.Ping;
 using Portal.Infrastructure.DataAccess.StoredProc;
 using Portal.Core.Domain.Model;
-using EightElements.Data.Models;
 
 namespace Portal.Infrastructure.DataAccess
 {
