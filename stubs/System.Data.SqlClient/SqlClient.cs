@@ -43,9 +43,9 @@ namespace System.Data.SqlClient
         /// <summary>StoredProcedure runs the body stored under CommandText in the Procedures table.</summary>
         public new CommandType CommandType { get; set; } = CommandType.Text;
 
-        public new SqlDataReader ExecuteReader() => new SqlDataReader(ExecuteDbDataReader(CommandBehavior.Default));
+        public new SqlDataReader ExecuteReader() => (SqlDataReader)ExecuteDbDataReader(CommandBehavior.Default);
 
-        protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) => Run(() => base.ExecuteDbDataReader(behavior));
+        protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) => Run(() => new SqlDataReader(base.ExecuteDbDataReader(behavior)));
 
         public override int ExecuteNonQuery() => Run(() => base.ExecuteNonQuery());
 
@@ -103,6 +103,13 @@ namespace System.Data.SqlClient
 
     public class SqlDataReader : DbDataReader
     {
+        // SQLite types each value on its own; a column's type follows its declared type, as in SQL Server.
+        private static readonly (string Affinity, Type Type)[] DeclaredTypes =
+        {
+            ("INT", typeof(long)), ("CHAR", typeof(string)), ("TEXT", typeof(string)), ("REAL", typeof(double)),
+            ("FLOA", typeof(double)), ("DOUB", typeof(double)), ("NUMERIC", typeof(decimal)), ("DEC", typeof(decimal)),
+        };
+
         private readonly DbDataReader reader;
 
         public SqlDataReader(DbDataReader reader) => this.reader = reader;
@@ -124,7 +131,8 @@ namespace System.Data.SqlClient
         public override decimal GetDecimal(int ordinal) => reader.GetDecimal(ordinal);
         public override double GetDouble(int ordinal) => reader.GetDouble(ordinal);
         public override IEnumerator GetEnumerator() => reader.GetEnumerator();
-        public override Type GetFieldType(int ordinal) => reader.GetFieldType(ordinal);
+        public override Type GetFieldType(int ordinal) =>
+            DeclaredTypes.FirstOrDefault(d => reader.GetDataTypeName(ordinal).ToUpperInvariant().Contains(d.Affinity)).Type ?? reader.GetFieldType(ordinal);
         public override float GetFloat(int ordinal) => reader.GetFloat(ordinal);
         public override Guid GetGuid(int ordinal) => reader.GetGuid(ordinal);
         public override short GetInt16(int ordinal) => reader.GetInt16(ordinal);

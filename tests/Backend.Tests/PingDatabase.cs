@@ -37,7 +37,7 @@ INSERT INTO Handsets VALUES (10, 1, 'N95', 1, 2, 240, 320, 0), (11, 1, '6120', 1
     (16, 4, '2.3', 1, 1, 320, 480, 1), (17, 4, '2.3.3', 1, 1, 480, 800, 1), (18, 5, 'V3', 1, NULL, 176, 220, 0), (19, 1, '5800', NULL, 2, 360, 640, 1);
 INSERT INTO HandsetModelAlternateNames (HandsetID, Name) VALUES (13, 'I9000');
 INSERT INTO HandsetUserAgents VALUES ('NokiaN95/custom', 1, 11);
-INSERT INTO HandsetGmeCtntMaps (HandsetID, ContentID, GameFileName, GameFileType) VALUES (10, 1, 'racer.jar', 1), (10, 2, 'chess.jar', 1), (11, 3, 'puzzle.jar', 1), (11, 2, 'chess6120.jar', NULL);
+INSERT INTO HandsetGmeCtntMaps (HandsetID, ContentID, GameFileName, GameFileType) VALUES (10, 1, 'racer.jar', 1), (10, 2, 'chess.jar', 1), (11, 1, 'racer.jar', 1), (11, 3, 'puzzle.jar', 1), (11, 2, 'chess6120.jar', NULL);
 ";
 
     public static void Create(string rows = Sample)
