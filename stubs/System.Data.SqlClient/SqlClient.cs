@@ -45,6 +45,8 @@ namespace System.Data.SqlClient
 
         public new SqlDataReader ExecuteReader() => (SqlDataReader)ExecuteDbDataReader(CommandBehavior.Default);
 
+        public new SqlDataReader ExecuteReader(CommandBehavior behavior) => (SqlDataReader)ExecuteDbDataReader(behavior);
+
         protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) => Run(() => new SqlDataReader(base.ExecuteDbDataReader(behavior)));
 
         public override int ExecuteNonQuery() => Run(() => base.ExecuteNonQuery());

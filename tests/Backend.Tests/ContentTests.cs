@@ -99,10 +99,15 @@ public class ContentTests
         Assert.Contains("Portal_Content_GetProvider", error.Message);
     }
 
+    private class StatefulAccess : DataBaseAccess
+    {
+        public ConnectionState State => Connection.State;
+    }
+
     [Fact]
     public void DataBaseAccessRunsQueriesAndProcedures()
     {
-        var access = new DataBaseAccess();
+        var access = new StatefulAccess();
         var parameters = new IDataParameter[] { new SqlParameter("@ID", SqlDbType.Int) { Value = 2 } };
 
         Assert.Equal(0, access.RunProcedure("Portal_Content_GetProvider", parameters, out _));
@@ -115,7 +120,26 @@ public class ContentTests
             Assert.True(reader.Read());
             Assert.Equal("Red Games", reader.GetString(0));
         }
+        Assert.Equal(ConnectionState.Closed, access.State);
         access.closeConnection();
         access.RunProcedure("Portal_Content_GetProvider", new IDataParameter[] { new SqlParameter("@ID", SqlDbType.Int) { Value = 1 } });
+    }
+
+    [Fact]
+    public void DataBaseAccessClosesItsConnectionWhenACallFails()
+    {
+        var access = new StatefulAccess();
+        var none = new IDataParameter[0];
+
+        foreach (Action call in new Action[]
+        {
+            () => access.RunProcedure("Missing", none, out _), () => access.RunProcedure("Missing", none),
+            () => access.RunProcedure("Missing", none, "T"), () => access.RunProcedure("Missing", none, new DataSet(), "T"),
+            () => access.RunQuery("SELECT * FROM Missing", "T"), () => access.RunQuery("SELECT * FROM Missing"),
+        })
+        {
+            Assert.Throws<SqlException>(call);
+            Assert.Equal(ConnectionState.Closed, access.State);
+        }
     }
 }

@@ -53,43 +53,55 @@ namespace Portal.Infrastructure.DataAccess
 
         public int RunProcedure(string storedProcName, IDataParameter[] parameters, out int rowsAffected)
         {
-            // The connection is opened and closed per call, so if the command throws, Close is
-            // skipped and the shared connection stays open, making the next Open on this instance
-            // fail.
+            // The connection is opened and closed per call, and closed even when the command throws.
             this.Connection.Open();
+            try
+            {
+                var command = BuildIntCommand(storedProcName, parameters);
 
-            var command = BuildIntCommand(storedProcName, parameters);
-            
-            rowsAffected = command.ExecuteNonQuery();
-            // Read only after ExecuteNonQuery returns, because the return-value parameter is
-            // filled once the procedure has finished.
-            int result = (int)command.Parameters["ReturnValue"].Value;
+                rowsAffected = command.ExecuteNonQuery();
+                // Read only after ExecuteNonQuery returns, because the return-value parameter is
+                // filled once the procedure has finished.
+                int result = (int)command.Parameters["ReturnValue"].Value;
 
-            this.Connection.Close();
-
-            return result;
+                return result;
+            }
+            finally
+            {
+                this.Connection.Close();
+            }
         }
 
         public void RunProcedure(string storedProcName, IDataParameter[] parameters)
          {
              this.Connection.Open();
- 
-             var command = BuildQueryCommand(storedProcName, parameters);
-             // BuildQueryCommand already sets StoredProcedure, so this repeats it.
-             command.CommandType = CommandType.StoredProcedure;
-             command.ExecuteNonQuery();
- 
-             this.Connection.Close();
+             try
+             {
+                 var command = BuildQueryCommand(storedProcName, parameters);
+                 // BuildQueryCommand already sets StoredProcedure, so this repeats it.
+                 command.CommandType = CommandType.StoredProcedure;
+                 command.ExecuteNonQuery();
+             }
+             finally
+             {
+                 this.Connection.Close();
+             }
          }
 
         public DataSet RunProcedure(string storedProcName, IDataParameter[] parameters, string tableName)
         {
             DataSet dataSet = new DataSet();
             this.Connection.Open();
-            SqlDataAdapter sqlDA = new SqlDataAdapter();
-            sqlDA.SelectCommand = BuildQueryCommand(storedProcName, parameters);
-            sqlDA.Fill(dataSet, tableName);
-            this.Connection.Close();
+            try
+            {
+                SqlDataAdapter sqlDA = new SqlDataAdapter();
+                sqlDA.SelectCommand = BuildQueryCommand(storedProcName, parameters);
+                sqlDA.Fill(dataSet, tableName);
+            }
+            finally
+            {
+                this.Connection.Close();
+            }
 
             return dataSet;
         }
@@ -100,23 +112,35 @@ namespace Portal.Infrastructure.DataAccess
          public void RunProcedure(string storedProcName, IDataParameter[] parameters, DataSet dataSet, string tableName)
          {
              this.Connection.Open();
-             SqlDataAdapter sqlDA = new SqlDataAdapter();
-             // This overload appends a ReturnValue parameter, but its value is never read here;
-             // the caller can read it from the parameter after Fill.
-             sqlDA.SelectCommand = BuildIntCommand(storedProcName, parameters);
-             sqlDA.Fill(dataSet, tableName);
-             this.Connection.Close();
+             try
+             {
+                 SqlDataAdapter sqlDA = new SqlDataAdapter();
+                 // This overload appends a ReturnValue parameter, but its value is never read here;
+                 // the caller can read it from the parameter after Fill.
+                 sqlDA.SelectCommand = BuildIntCommand(storedProcName, parameters);
+                 sqlDA.Fill(dataSet, tableName);
+             }
+             finally
+             {
+                 this.Connection.Close();
+             }
          }
  
          public DataSet RunQuery(string query, string tableName)
          {
              DataSet dataSet = new DataSet();
              this.Connection.Open();
-             // The query text runs as written with no parameters, so callers must build it
-             // themselves from values they control.
-             SqlDataAdapter sqlDA = new SqlDataAdapter(query, this.Connection);
-             sqlDA.Fill(dataSet, tableName);
-             this.Connection.Close();
+             try
+             {
+                 // The query text runs as written with no parameters, so callers must build it
+                 // themselves from values they control.
+                 SqlDataAdapter sqlDA = new SqlDataAdapter(query, this.Connection);
+                 sqlDA.Fill(dataSet, tableName);
+             }
+             finally
+             {
+                 this.Connection.Close();
+             }
  
              return dataSet;
          }
@@ -124,13 +148,21 @@ namespace Portal.Infrastructure.DataAccess
          public SqlDataReader RunQuery(string query)
          {
              // The connection stays open while the reader is in use; the caller must close it,
-             // either through the reader or through closeConnection.
+             // either through the reader or through closeConnection. A failing query closes it here.
              this.Connection.Open();
-             SqlCommand command = new SqlCommand(query, this.Connection);
-             command.CommandType = CommandType.Text;
-             var reader = command.ExecuteReader();
- 
-             return reader;
+             try
+             {
+                 SqlCommand command = new SqlCommand(query, this.Connection);
+                 command.CommandType = CommandType.Text;
+                 var reader = command.ExecuteReader(CommandBehavior.CloseConnection);
+
+                 return reader;
+             }
+             catch
+             {
+                 this.Connection.Close();
+                 throw;
+             }
          }
 
          public void closeConnection()
