@@ -62,9 +62,7 @@ namespace Portal.Infrastructure.DataAccess
                 rowsAffected = command.ExecuteNonQuery();
                 // Read only after ExecuteNonQuery returns, because the return-value parameter is
                 // filled once the procedure has finished.
-                int result = (int)command.Parameters["ReturnValue"].Value;
-
-                return result;
+                return (int)command.Parameters["ReturnValue"].Value;
             }
             finally
             {
@@ -78,8 +76,6 @@ namespace Portal.Infrastructure.DataAccess
              try
              {
                  var command = BuildQueryCommand(storedProcName, parameters);
-                 // BuildQueryCommand already sets StoredProcedure, so this repeats it.
-                 command.CommandType = CommandType.StoredProcedure;
                  command.ExecuteNonQuery();
              }
              finally
@@ -154,9 +150,7 @@ namespace Portal.Infrastructure.DataAccess
              {
                  SqlCommand command = new SqlCommand(query, this.Connection);
                  command.CommandType = CommandType.Text;
-                 var reader = command.ExecuteReader(CommandBehavior.CloseConnection);
-
-                 return reader;
+                 return command.ExecuteReader(CommandBehavior.CloseConnection);
              }
              catch
              {
