@@ -166,7 +166,7 @@ namespace PingHandsetDetection
             // Otherwise pick the latest match
             if (returnValue == -1 && userAgent.IndexOf("android", StringComparison.CurrentCultureIgnoreCase) > -1)
             {
-                if (useLastUpdate == true)
+                if (useLastUpdate)
                 {
                     // Replace is case-sensitive, so only the exact spelling "Android" is removed.
                     userAgent = userAgent.Replace("Android", string.Empty);

@@ -33,9 +33,7 @@ namespace PingHandsetDetection
 
             // A missing or blank setting means off. Any other value must be "true" or "false"
             // (case-insensitive), or Convert.ToBoolean throws a FormatException.
-            bool useDetection = !String.IsNullOrWhiteSpace(setting) && Convert.ToBoolean(setting);
-
-            return useDetection;
+            return !String.IsNullOrWhiteSpace(setting) && Convert.ToBoolean(setting);
         }
 
         public static bool IsAndroid(string userAgent)
@@ -67,7 +65,7 @@ namespace PingHandsetDetection
                 var match = regEx.Match(userAgent.ToLower());
                 if (match.Success)
                 {
-                    version = regEx.Match(userAgent.ToLower()).Value;
+                    version = match.Value;
                 }
             }
             if (!string.IsNullOrEmpty(version))

@@ -47,7 +47,7 @@ namespace Portal.Infrastructure.DataAccess
 					PriceClass = masterPrice.PriceClass
 				};
 
-				var game = new Game()
+				return new Game()
 				{
 					ID = gameDetails.ID,
 					ContentName = gameDetails.ContentName,
@@ -63,7 +63,6 @@ namespace Portal.Infrastructure.DataAccess
 					Overview = gameDetails.Overview,
                     Price = contentPrice
 				};
-				return game;
 			}
 		}
 
@@ -229,14 +228,11 @@ namespace Portal.Infrastructure.DataAccess
 			if (contentGroupRow == null)
 				return null;
 
-			var group = new Group()
+			return new Group()
 			{
 				ID = contentGroupRow["ID"].ToString().ToCharArray()[0],
 				Name = contentGroupRow["Dspt"].ToString()
 			};
-
-			return group;
-
 		}
 
 		/// <summary>
@@ -385,7 +381,7 @@ namespace Portal.Infrastructure.DataAccess
                     PriceClass = masterPrice.PriceClass
                 };
 
-                var wallpaper = new Wallpaper()
+                return new Wallpaper()
                 {
                     ID = wallpaperDetails.ID,
                     ContentName = wallpaperDetails.ContentName,
@@ -396,8 +392,6 @@ namespace Portal.Infrastructure.DataAccess
                     Description = wallpaperDetails.Description,
                     Price = contentPrice
                 };
-
-				return wallpaper;
 			}
 		}
 
