@@ -201,12 +201,12 @@ namespace PingHandsetDetection
                 var brandList = from b in entities.HandsetBrands
                                 select new
                                 {
-                                    k = b.ID,
-                                    v = b.Name
+                                    ID = b.ID,
+                                    Name = b.Name
                                 };
 
                 // ToDictionary throws on a duplicate key. Brand IDs serve as keys here.
-                brands = brandList.ToDictionary(k => k.k, v => v.v);
+                brands = brandList.ToDictionary(b => b.ID, b => b.Name);
             }
 
             return brands;
@@ -224,28 +224,28 @@ namespace PingHandsetDetection
                                   where hs.BrandID == brandId && hs.SeriesID != null
                                   select new
                                   {
-                                      i = hs.ID,
-                                      m = hs.Model
+                                      ID = hs.ID,
+                                      Model = hs.Model
                                   };
 
                 foreach (var handset in handsetList)
                 {
-                    returnValue.Add(new KeyValuePair<int, string>(handset.i, handset.m));
+                    returnValue.Add(new KeyValuePair<int, string>(handset.ID, handset.Model));
                 }
 
                 // Each alternate name is added as an extra entry under the handset's own ID, after
                 // all primary model names.
                 var handsetAlternateList = from hsn in entities.HandsetModelAlternateNames
-                                           join hs in handsetList on hsn.HandsetID equals hs.i
+                                           join hs in handsetList on hsn.HandsetID equals hs.ID
                                            select new
                                            {
-                                               i = hsn.HandsetID,
-                                               m = hsn.Name
+                                               ID = hsn.HandsetID,
+                                               Model = hsn.Name
                                            };
 
                 foreach (var handset in handsetAlternateList)
                 {
-                    returnValue.Add(new KeyValuePair<int, string>(handset.i, handset.m));
+                    returnValue.Add(new KeyValuePair<int, string>(handset.ID, handset.Model));
                 }
             }
 
@@ -264,26 +264,26 @@ namespace PingHandsetDetection
                                   where hs.OperatingSystemID == osId && hs.SeriesID != null
                                   select new
                                   {
-                                      i = hs.ID,
-                                      m = hs.Model
+                                      ID = hs.ID,
+                                      Model = hs.Model
                                   };
 
                 foreach (var handset in handsetList)
                 {
-                    returnValue.Add(new KeyValuePair<int, string>(handset.i, handset.m));
+                    returnValue.Add(new KeyValuePair<int, string>(handset.ID, handset.Model));
                 }
 
                 var handsetAlternateList = from hsn in entities.HandsetModelAlternateNames
-                                           join hs in handsetList on hsn.HandsetID equals hs.i
+                                           join hs in handsetList on hsn.HandsetID equals hs.ID
                                            select new
                                            {
-                                               i = hsn.HandsetID,
-                                               m = hsn.Name
+                                               ID = hsn.HandsetID,
+                                               Model = hsn.Name
                                            };
 
                 foreach (var handset in handsetAlternateList)
                 {
-                    returnValue.Add(new KeyValuePair<int, string>(handset.i, handset.m));
+                    returnValue.Add(new KeyValuePair<int, string>(handset.ID, handset.Model));
                 }
             }
 
